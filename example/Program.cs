@@ -46,11 +46,11 @@ namespace NativeDll.Example
             return 0;
         }
 
-        // The reader's bytes as text through MultiByteToWideChar, which writes into the string it is given.
+        // The reader's bytes as text through MultiByteToWideChar, which writes into the StringBuilder it is given.
         static string Text(byte[] bytes, int count)
         {
-            string text = new string('\0', count);
-            return text.Substring(0, _ReaderEngineAPI.MultiByteToWideChar(Utf8, 0, bytes, count, text, count));
+            var text = new System.Text.StringBuilder(count);
+            return text.ToString(0, _ReaderEngineAPI.MultiByteToWideChar(Utf8, 0, bytes, count, text, count));
         }
     }
 }

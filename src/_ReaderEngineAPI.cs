@@ -73,7 +73,7 @@ namespace NativeDll
         uint dwFlags,
         Byte[] inBuf,
         int inBufLen,
-        [MarshalAs(UnmanagedType.LPWStr)] string outBuf,
+        [MarshalAs(UnmanagedType.LPWStr)] System.Text.StringBuilder outBuf,
         int outBufLen);
 
         /// <summary>

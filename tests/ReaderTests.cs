@@ -147,14 +147,14 @@ public class ReaderTests
     public void MultiByteToWideCharTurnsBytesIntoText()
     {
         var utf8 = Encoding.UTF8.GetBytes("Grüße, Ωμέγα");
-        var text = new string('\0', 32);
-        int n = MultiByteToWideChar(65001, 0, utf8, utf8.Length, text, text.Length);
-        Assert.Equal("Grüße, Ωμέγα", text.Substring(0, n));
+        var text = new StringBuilder(32);
+        int n = MultiByteToWideChar(65001, 0, utf8, utf8.Length, text, text.Capacity);
+        Assert.Equal("Grüße, Ωμέγα", text.ToString(0, n));
 
-        n = MultiByteToWideChar(1252, 0, new byte[] { 0x80 }, 1, text, text.Length);
-        Assert.Equal("€", text.Substring(0, n));
+        n = MultiByteToWideChar(1252, 0, new byte[] { 0x80 }, 1, text, text.Capacity);
+        Assert.Equal("€", text.ToString(0, n));
 
         Assert.Equal(12, MultiByteToWideChar(0, 0, utf8, utf8.Length, null, 0));
-        Assert.Equal(0, MultiByteToWideChar(65001, 0, utf8, utf8.Length, new string('\0', 5), 5));
+        Assert.Equal(0, MultiByteToWideChar(65001, 0, utf8, utf8.Length, new StringBuilder(5), 5));
     }
 }
